@@ -1,6 +1,7 @@
 // The host's part: starts the game at its splash screen, runs the frame loop and hands the
 // player's input to the game, one command a line; after each it prints what the screen shows.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
@@ -10,7 +11,19 @@ namespace Example
 {
     public static class Program
     {
-        private const string Commands = "commands: press BUTTON (play, tutorialplay, pause, resume, pausemenu, replay, gameovermenu, sound), tilt X, wait SECONDS, background, foreground, quit";
+        private static readonly string[] _buttons = { "play", "tutorialplay", "pause", "resume", "pausemenu", "replay", "gameovermenu", "sound" };
+        private static readonly string Commands = "commands: press BUTTON (" + string.Join(", ", _buttons) + "), tilt X, wait SECONDS, background, foreground, quit";
+
+        /// <summary>
+        /// The buttons on each screen of the canvas, by its last trigger, as its animator shows
+        /// one screen at a time; sound is on every screen of the Game scene.
+        /// </summary>
+        private static readonly Dictionary<string, string[]> _screens = new Dictionary<string, string[]>
+        {
+            { "Menu", new[] { "play" } }, { "Tutorial", new[] { "tutorialplay" } },
+            { "Play", new[] { "pause" } }, { "TutorialPlay", new[] { "pause" } }, { "Replay", new[] { "pause" } }, { "Resume", new[] { "pause" } },
+            { "Pause", new[] { "resume", "pausemenu" } }, { "End", new[] { "replay", "gameovermenu" } },
+        };
 
         public static void Main()
         {
@@ -28,10 +41,14 @@ namespace Example
                 string command = words.Length == 0 ? "" : words[0];
                 float number = 0;
                 bool hasNumber = words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out number);
-                Action press = null;
-                if (command == "press" && words.Length == 2 && Scenes.buttons.TryGetValue(words[1], out press))
+                if (command == "press" && words.Length == 2 && Array.IndexOf(_buttons, words[1]) >= 0)
                 {
-                    press();
+                    if (GameManager.instance == null || words[1] != "sound" && Array.IndexOf(_screens[Scenes.canvasAnimator.lastTrigger ?? "Menu"], words[1]) < 0)
+                    {
+                        output.WriteLine(words[1] + " is not on screen");
+                        continue;
+                    }
+                    Scenes.buttons[words[1]]();
                 }
                 else if (command == "tilt" && hasNumber)
                 {

@@ -357,12 +357,13 @@ public class StartTests : World
     public void TheSampleInputShowsTheSplashTheMenuTheTutorialARunAndItsEnd()
     {
         StringWriter output = new StringWriter();
-        Program.Run(new StringReader("fly\n" + File.ReadAllText("input.txt")), output);
+        Program.Run(new StringReader("fly\npress play\n" + File.ReadAllText("input.txt").Replace("press play", "press replay\npress play")), output);
         string text = output.ToString();
         Assert.StartsWith("start: splash: none", text);
         Assert.Contains("unknown command 'fly'; commands:", text);
+        Assert.Contains("\nplay is not on screen", text);
         Assert.Contains("wait 1: splash: Studio Logo", text);
-        Assert.Contains("press play: trigger=Tutorial score=0m", text);
+        Assert.Matches(@"replay is not on screen\r?\npress play: trigger=Tutorial score=0m .* timescale=0\r?\n", text);
         Assert.Matches(@"wait 4: trigger=TutorialPlay score=[1-9]\d+m", text);
         Assert.Matches(@"trigger=End score=(\d+)m gameover=\1m/\1m panel=win", text);
         Assert.Contains("sound=off", text);

@@ -390,7 +390,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         private static string _filePath = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE")
-            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "VelreNor", "PlayerPrefs.txt");
+            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "VelreNor", "PlayerPrefs.txt");
         private static Dictionary<string, string> _values;
 
         /// <summary>
