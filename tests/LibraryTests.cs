@@ -60,6 +60,7 @@ public class AudioTests : World
             sound.Play();
         }
         Set(counted, "_loops", 2f);
+        Set(counted, "_fadeLength", 0.5f);
         counted.Play();
         Host.Run(2.9f);
         Assert.True(counted.component.isPlaying);

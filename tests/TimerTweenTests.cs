@@ -10,12 +10,12 @@ public class TimerTests : World
     [Fact]
     public void FramesElapseFirstThenSeconds()
     {
-        int fired = 0;
-        Timer.CreateTimer(2, 0.1f, () => fired++);
+        int fired = 0, subscribed = 0;
+        Timer.CreateTimer(2, 0.1f, () => fired++).onFinish += () => subscribed++;
         Host.Run(7 * Host.FrameTime);
         Assert.Equal(0, fired);
         Host.Run(2 * Host.FrameTime);
-        Assert.Equal(1, fired);
+        Assert.Equal((1, 1), (fired, subscribed));
         Host.Run(0.5f);
         Assert.Equal(1, fired);
     }

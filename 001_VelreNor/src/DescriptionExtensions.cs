@@ -11,8 +11,8 @@ namespace VelreNor
         /// </summary>
         public static string ToDescription(this Enum value, int index = 0)
         {
-            DescriptionAttribute[] attribute = value.GetType().GetField(value.ToString()).GetCustomAttributes(typeof(DescriptionAttribute), false) as DescriptionAttribute[];
-            if (attribute.Length == 0)
+            DescriptionAttribute[] attribute = value.GetType().GetField(value.ToString())?.GetCustomAttributes(typeof(DescriptionAttribute), false) as DescriptionAttribute[];
+            if (attribute == null || attribute.Length == 0)
             {
                 return value.ToString();
             }

@@ -111,9 +111,9 @@ namespace VelreNor
                 float fadeDelay = component.clip.length - _fadeLength;
                 if (component.loop)
                 {
-                    // Example: a 4 s clip with a 1 s fade and _loops 2 gives 3 + 3*2 = 9 s. The
-                    // fade length is subtracted before the delay is multiplied.
-                    fadeDelay += fadeDelay * _loops;
+                    // Example: a 4 s clip with a 1 s fade and _loops 2 gives 3 + 4*2 = 11 s, so the
+                    // fade ends with the last loop.
+                    fadeDelay += component.clip.length * _loops;
                 }
                 Timer.CreateTimer(1, fadeDelay, () =>
                 {

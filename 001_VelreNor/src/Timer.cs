@@ -125,11 +125,10 @@ namespace VelreNor
 						_timer._currentTime += useTimeScale ? Time.deltaTime : Time.unscaledDeltaTime;
 						if (_timer.currentTime >= time)
 						{
-							// This calls the onFinish argument directly, so handlers added later
-							// through the onFinish event never run here.
-							if (onFinish != null)
+							// Raised through the event, so handlers added after creation run too.
+							if (_timer.onFinish != null)
 							{
-								onFinish();
+								_timer.onFinish();
 							}
 
 							// The loop count is checked before decrementing, so remainingLoops
@@ -158,9 +157,9 @@ namespace VelreNor
 			// Fires onFinish once and removes the timer regardless of remaining loops.
 			Action _onAnticipate = () =>
 			{
-				if (onFinish != null)
+				if (_timer.onFinish != null)
 				{
-					onFinish();
+					_timer.onFinish();
 				}
 				TimerManager.Remove(_timer);
 			};
