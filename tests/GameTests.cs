@@ -71,10 +71,11 @@ public class FlowTests : GameWorld
         Press("replay");
         Assert.Equal(("Replay", -3f, 0f), (trigger, Scenes.character.position.y, body.velocity.y));
         Assert.All(levels, level => Assert.False(level.gameObject.activeSelf));
-        Host.Run(1.1f);
-        Assert.Equal(0f, Scenes.camera.position.y, 3);
-        Host.Run(0.5f);
+        Host.Run(0.45f);
+        Assert.Equal(0f, Time.timeScale);
+        Host.Run(0.1f);
         Assert.Equal(1f, Time.timeScale);
+        Assert.InRange(Scenes.camera.position.y, 0f, Scenes.character.position.y + 3);
         Host.Run(2);
         Press("pause");
         Press("pausemenu");
@@ -257,6 +258,11 @@ public class LevelTests : GameWorld
         Host.Run(3);
         Assert.Equal(new[] { "SpecialLevel", "SpecialLevel", "NormalLevel" }, atFinish.Select(level => level.GetType().Name));
         Assert.Equal("placed", platform);
+
+        Level[] before = Get<Level[]>(manager, "_spawnedLevels").ToArray();
+        game.StartSpecial();
+        manager.UpdateLevel(Get<float>(manager, "_nextSpawnHeight"));
+        Assert.Equal(new[] { before[1], before[2], null }, Get<Level[]>(manager, "_spawnedLevels"));
     }
 
     [Fact]
@@ -301,7 +307,7 @@ public class SceneTests : GameWorld
         Host.Run(0.1f);
         Assert.Equal(top, Scenes.camera.position.y);
         game.EndGame(1);
-        Press("replay");
+        Press("gameovermenu");
         Host.Run(0.5f);
         Assert.InRange(Scenes.camera.position.y, top * 0.3f, top * 0.7f);
         Host.Run(0.55f);

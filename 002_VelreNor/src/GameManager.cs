@@ -541,7 +541,7 @@ public sealed class GameManager : TemporarySingleton<GameManager>
         _canvasAnimator.SetTrigger(ReplayTrigger);
         _playButtonVoice.Play();
 
-        Timer.CreateTimer(0, PlayDelay, 0, false, () =>
+        Timer.CreateTimer(0, RestartDelay, 0, false, () =>
         {
             Play();
         });

@@ -226,14 +226,14 @@ public class LevelManager : TemporarySingleton<LevelManager>
                 PoolManager.Despawn(_spawnedLevels[0]);
             }
 
-            // After the shift the last slot keeps its old reference until a spawn overwrites it.
-            // In the None mode, and when a special run ends, that reference stays in two slots at
-            // once.
+            // The last level slot is emptied after the shift, so a mode that builds nothing here
+            // leaves no level in two slots.
             for(int index = 1; index < TotalSpawnCount; index++)
             {
                 _spawnedClouds[index - 1] = _spawnedClouds[index];
                 _spawnedLevels[index - 1] = _spawnedLevels[index];
             }
+            _spawnedLevels[TotalSpawnCount - 1] = null;
 
             // The cloud sits between 0 and 4.25 units above the new spawn height, and between -2.5
             // and 2.5 on x.
@@ -408,8 +408,7 @@ public class LevelManager : TemporarySingleton<LevelManager>
     private void HandleSpecialFinish()
     {
         _spawnMode = SpawnMode.Normal;
-        // Written into the last slot, where the shift has left a special level that the next shift
-        // drops from the array without releasing it to the pool.
+        // Written into the last slot, which the shift has just emptied.
         _spawnedLevels[TotalSpawnCount - 1] = PoolManager.Spawn(_levelPrefabs[Random.Range(0, _levelPrefabs.Length)], GetSpawnPosition());
         (_spawnedLevels[TotalSpawnCount - 1] as NormalLevel).Spawn(_spawnCount > MinSpawnCountToSpecial);
     }
