@@ -76,7 +76,7 @@ public class CameraManager : MonoBehaviour
 
             // The parallax receives only the delta since the last set, so every camera move must
             // go through this setter or the parallax drifts out of step.
-            PersistentSingleton<ParallaxController>.instance.HandleCameraMovement(transform.position - _lastPosition);
+            ParallaxController.instance.HandleCameraMovement(transform.position - _lastPosition);
 
             // Read back from the transform rather than value so the next delta starts from the
             // position actually applied.
@@ -115,9 +115,9 @@ public class CameraManager : MonoBehaviour
     void Start()
     {
         // NOTE: register to events.
-        TemporarySingleton<GameManager>.instance.onGameOver += HandleGameOver;
-        TemporarySingleton<GameManager>.instance.onPlay += HandlePlay;
-        TemporarySingleton<GameManager>.instance.onReset += HandleReset;
+        GameManager.instance.onGameOver += HandleGameOver;
+        GameManager.instance.onPlay += HandlePlay;
+        GameManager.instance.onReset += HandleReset;
 
         // The camera stays still until the play event enables it.
         enabled = false;

@@ -128,11 +128,11 @@ public sealed class Character : MonoBehaviour
     void Start()
     {
         // NOTE: register to events.
-        TemporarySingleton<GameManager>.instance.onGameOver += HandleGameOver;
-        TemporarySingleton<GameManager>.instance.onPlay += HandlePlay;
-        TemporarySingleton<GameManager>.instance.onReset += HandleReset;
-        TemporarySingleton<GameManager>.instance.onSpecialFinish += HandleSpecialFinish;
-        TemporarySingleton<GameManager>.instance.onSpecialStart += HandleSpecialStart;
+        GameManager.instance.onGameOver += HandleGameOver;
+        GameManager.instance.onPlay += HandlePlay;
+        GameManager.instance.onReset += HandleReset;
+        GameManager.instance.onSpecialFinish += HandleSpecialFinish;
+        GameManager.instance.onSpecialStart += HandleSpecialStart;
 
         // The character stays frozen until the play event; gameplay updates run only while
         // enabled.
@@ -152,8 +152,8 @@ public sealed class Character : MonoBehaviour
         _score = Mathf.Max(_score, Mathf.FloorToInt(transform.position.y + Extent - _startPosition.y));
 
         // NOTE: update the managers with current fields.
-        TemporarySingleton<LevelManager>.instance.UpdateLevel(transform.position.y);
-        TemporarySingleton<GameManager>.instance.UpdateScoreText(_score);
+        LevelManager.instance.UpdateLevel(transform.position.y);
+        GameManager.instance.UpdateScoreText(_score);
 
         _animator.SetFloat(SpeedFloat, _rigidbody.velocity.y);
         // The dying pose shows only while falling with the sprite's top in the lowest 15 percent
@@ -163,7 +163,7 @@ public sealed class Character : MonoBehaviour
         // The game ends once the top of the sprite drops below the bottom of the view, so the
         // whole sprite is off screen.
         if (Camera.main.WorldToViewportPoint(_spriteRenderer.bounds.max).y < 0)
-            TemporarySingleton<GameManager>.instance.EndGame(_score);
+            GameManager.instance.EndGame(_score);
     }
 
     /// <summary>
@@ -239,7 +239,7 @@ public sealed class Character : MonoBehaviour
         // Undoes the layer change made on a Finish collision.
         _collider.gameObject.layer = (int)LayerType.Default;
 
-        TemporarySingleton<GameManager>.instance.UpdateScoreText(_score);
+        GameManager.instance.UpdateScoreText(_score);
 
         enabled = true;
         _animator.enabled = true;

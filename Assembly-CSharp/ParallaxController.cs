@@ -93,7 +93,7 @@ public sealed class ParallaxObject : MonoBehaviour
         // have no effect.
         _parallax = new Vector2(_horizontal, _vertical);
 
-        PersistentSingleton<ParallaxController>.instance.listObject.Add(this);
+        ParallaxController.instance.listObject.Add(this);
     }
 
     /// <summary>
