@@ -193,9 +193,9 @@ public sealed class Character : MonoBehaviour
             // NOTE: move the character collider to the UI layer.
             _rigidbody.velocity = Vector2.zero;
             _rigidbody.gravityScale = 1;
-            // Layer 5 is the UI layer, which takes the character out of gameplay collisions while
-            // it falls off screen.
-            _collider.gameObject.layer = 5;
+            // The UI layer takes the character out of gameplay collisions while it falls off
+            // screen.
+            _collider.gameObject.layer = (int)LayerType.UI;
 
             // NOTE: finish all game specific stuff.
             _animator.SetBool(IsDyingBool, true);
