@@ -72,11 +72,11 @@ public class Jumper : MonoBehaviour
         // whatever the fall speed.
         other.attachedRigidbody.velocity = new Vector2(other.attachedRigidbody.velocity.x, Impulse);
 
-        PoolManager.Spawn<ManagedParticleSystem>(_fxPrefab, transform.position, Quaternion.identity).Play();
-        PoolManager.Spawn<ManagedAudioSource>(_sfxPrefab).Play();
+        PoolManager.Spawn(_fxPrefab, transform.position, Quaternion.identity).Play();
+        PoolManager.Spawn(_sfxPrefab).Play();
         // The index is shared by all jumpers, so each bounce plays the next background sound in
         // sequence.
-        PoolManager.Spawn<ManagedAudioSource>(_backgroundSfxPrefabs[_backgroundSfxIndex]).Play();
+        PoolManager.Spawn(_backgroundSfxPrefabs[_backgroundSfxIndex]).Play();
 
         _backgroundSfxIndex++;
         // Wraps back to the first sound; with 3 sounds the index goes 0, 1, 2, 0.

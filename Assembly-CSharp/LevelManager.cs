@@ -320,8 +320,8 @@ public class LevelManager : TemporarySingleton<LevelManager>
 
         if(!_playedToasty)
         {
-            _beatenHighscoreLine.position = Vector2.up * (float)_savedHighscore;
-            _highscoreLine.position = Vector2.up * (float)_savedHighscore;
+            _beatenHighscoreLine.position = Vector2.up * _savedHighscore;
+            _highscoreLine.position = Vector2.up * _savedHighscore;
         }
 
         // Every field that a run reads is reset here, because the same instance serves each new

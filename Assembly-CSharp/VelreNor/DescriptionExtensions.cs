@@ -22,7 +22,7 @@ namespace VelreNor
         public static string[] GetEnumDescriptions(this Type type)
         {
             // Returns the first description of each value, in the order Enum.GetValues gives.
-            return Enum.GetValues(type).Cast<Enum>().ToArray().Select<Enum, string>(enumValue => enumValue.ToDescription()).ToArray();
+            return Enum.GetValues(type).Cast<Enum>().Select(enumValue => enumValue.ToDescription()).ToArray();
         }
     }
 }

@@ -13,22 +13,22 @@ namespace VelreNor
         {
             bool boundsAdded = false;
             Bounds bounds = new Bounds();
-            Renderer[] componentsInChildren = gameObject.GetComponentsInChildren<Renderer>();
-            for (int i = 0; i < componentsInChildren.Length; i++)
+            Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>();
+            for (int i = 0; i < renderers.Length; i++)
             {
                 // The check is on the exact type, so particle renderers count only when
                 // includeParticles is true.
-                if (includeParticles || !(componentsInChildren[i].GetType() == typeof(ParticleSystemRenderer)))
+                if (includeParticles || renderers[i].GetType() != typeof(ParticleSystemRenderer))
                 {
                     if (boundsAdded)
                     {
-                        bounds.Encapsulate(componentsInChildren[i].bounds);
+                        bounds.Encapsulate(renderers[i].bounds);
                     }
                     else
                     {
                         // The first renderer seeds the bounds so that the origin of the empty
                         // Bounds is not encapsulated.
-                        bounds = componentsInChildren[i].bounds;
+                        bounds = renderers[i].bounds;
                         boundsAdded = true;
                     }
                 }
@@ -62,10 +62,10 @@ namespace VelreNor
         /// </summary>
         public static GameObject FindChildWithTag(this GameObject gameObject, string tag)
         {
-            Transform chidlTransform = gameObject.transform.FindChildWithTag(tag);
-            if (chidlTransform != null)
+            Transform childTransform = gameObject.transform.FindChildWithTag(tag);
+            if (childTransform != null)
             {
-                return chidlTransform.gameObject;
+                return childTransform.gameObject;
             }
             return null;
         }
@@ -76,12 +76,12 @@ namespace VelreNor
         /// </summary>
         public static GameObject[] FindChildsWithTag(this GameObject gameObject, string tag)
         {
-            Transform[] chidlTransform = gameObject.transform.FindChildsWithTag(tag);
-            if (chidlTransform == null)
+            Transform[] childTransforms = gameObject.transform.FindChildsWithTag(tag);
+            if (childTransforms == null)
             {
                 return null;
             }
-            return chidlTransform.Select<Transform, GameObject>(transform => transform.gameObject).ToArray();
+            return childTransforms.Select(transform => transform.gameObject).ToArray();
         }
     }
 }
